@@ -1,0 +1,299 @@
+using System;
+using System.Xml;
+
+
+namespace JalroZa.RSSParser
+{
+    public class CurrencyRssParser
+    {
+        private bool isDataTaken;
+        private CurrencyInfo currency;
+        
+        #region Constructor
+        public CurrencyRssParser()
+        {
+            isDataTaken = false;
+        }
+
+        public CurrencyRssParser(string URL)
+        {
+            isDataTaken = RetrieveRSSData(URL);
+        }
+        #endregion
+
+        #region RSS DATA RETRIEVAL
+        public bool RetrieveRSSData(string URL)
+        {
+            XmlDocument docRead = new XmlDocument();
+            XmlTextReader xmlVeri = new XmlTextReader(URL);
+            xmlVeri.DtdProcessing = DtdProcessing.Ignore;
+
+            try
+            {
+                docRead.Load(xmlVeri);
+                
+                XmlNode nodeRead = docRead.FirstChild;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.FirstChild;
+                nodeRead = nodeRead.FirstChild;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.NextSibling;
+                nodeRead = nodeRead.NextSibling;
+                for (int i = 0; i < 16; i++)
+                {
+                    nodeRead = nodeRead.NextSibling;
+                }
+                
+                XmlNodeList lstXmlNodes = nodeRead.ChildNodes;
+                XmlNode nodeDegerlik = lstXmlNodes.Item(0);
+                currency.s_temp = nodeDegerlik.InnerText;
+                char[] c_temp;
+
+                string s_real_temp;
+                s_real_temp = "";
+                c_temp = currency.s_temp.ToCharArray();
+                int i_temp = 0, j_temp;
+                while (true)
+                {
+                    if(c_temp[i_temp] == '(')
+                    {
+                        break;
+                    }
+                    i_temp++;
+                }
+                i_temp++;
+                j_temp = 0;
+                while (true)
+                {
+                    if (c_temp[i_temp] == ')')
+                    {
+                        break;
+                    }
+                    s_real_temp = s_real_temp + c_temp[i_temp];
+                    j_temp++;
+                    i_temp++;
+                }
+                currency.EUR = Double.Parse(s_real_temp);
+
+                
+                nodeRead = nodeRead.NextSibling;
+                s_real_temp = "";
+                lstXmlNodes = nodeRead.ChildNodes;
+                XmlNode nodeDegerlikTemp = lstXmlNodes.Item(0);
+                currency.s_temp = nodeDegerlikTemp.InnerText;
+                c_temp = currency.s_temp.ToCharArray();
+                i_temp = 0;
+                while (true)
+                {
+                    if (c_temp[i_temp] == '(')
+                    {
+                        break;
+                    }
+                    i_temp++;
+                }
+                i_temp++;
+                j_temp = 0;
+                while (true)
+                {
+                    if (c_temp[i_temp] == ')')
+                    {
+                        break;
+                    }
+                    s_real_temp = s_real_temp + c_temp[i_temp];
+                    j_temp++;
+                    i_temp++;
+                }
+
+                currency.GBP = Double.Parse(s_real_temp);
+
+                currency.YTL = 1.208825 / currency.EUR;
+
+                return true;
+            }
+            catch (Exception excep)
+            {
+                Console.WriteLine(excep.Message);
+                return false;
+            }
+        }
+        #endregion
+
+        #region Properties
+        public bool isDataReceived
+        {
+            get { return isDataTaken;}
+        }
+
+        public string YTL_to_USD
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string YTL_to_USD_Temp;
+                    YTL_to_USD_Temp = System.Convert.ToString(1 / this.currency.YTL);
+                    return YTL_to_USD_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string YTL_to_GBP
+        {
+            get
+            {
+                if(isDataTaken == true)
+                {
+                    string YTL_to_GBP_Temp;
+                    YTL_to_GBP_Temp = System.Convert.ToString((1 / this.currency.YTL) * this.currency.GBP);
+                    return YTL_to_GBP_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string YTL_to_EUR
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string YTL_to_EUR_Temp;
+                    YTL_to_EUR_Temp = System.Convert.ToString((1 / this.currency.YTL) * this.currency.EUR);
+                    return YTL_to_EUR_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string USD_to_YTL
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string USD_to_YTL_Temp;
+                    USD_to_YTL_Temp = System.Convert.ToString(this.currency.YTL);
+                    return USD_to_YTL_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string USD_to_GBP
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string USD_to_GBP_Temp;
+                    USD_to_GBP_Temp = System.Convert.ToString(this.currency.GBP);
+                    return USD_to_GBP_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string USD_to_EUR
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string USD_to_EUR_Temp;
+                    USD_to_EUR_Temp = System.Convert.ToString(this.currency.EUR);
+                    return USD_to_EUR_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string GBP_to_YTL
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string GBP_to_YTL_Temp;
+                    GBP_to_YTL_Temp = System.Convert.ToString(1/((1/this.currency.YTL) * this.currency.GBP));
+                    return GBP_to_YTL_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string GBP_to_USD
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string GBP_to_USD_Temp;
+                    GBP_to_USD_Temp = System.Convert.ToString(1 / this.currency.GBP);
+                    return GBP_to_USD_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string GBP_to_EUR
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string GBP_to_EUR_Temp;
+                    GBP_to_EUR_Temp = System.Convert.ToString(this.currency.EUR / (1 / this.currency.GBP));
+                    return GBP_to_EUR_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string EUR_to_YTL
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string EUR_to_YTL_Temp;
+                    EUR_to_YTL_Temp = System.Convert.ToString(1 / ((1 / this.currency.YTL) * this.currency.EUR));
+                    return EUR_to_YTL_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string EUR_to_USD
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string EUR_to_USD_Temp;
+                    EUR_to_USD_Temp = System.Convert.ToString(1 / this.currency.EUR);
+                    return EUR_to_USD_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+
+        public string EUR_to_GBP
+        {
+            get
+            {
+                if (isDataTaken == true)
+                {
+                    string EUR_to_GBP_Temp;
+                    EUR_to_GBP_Temp = System.Convert.ToString(1 / (this.currency.EUR / (1 / this.currency.GBP)));
+                    return EUR_to_GBP_Temp.Substring(0, 5);
+                }
+                else return "N/A";
+            }
+        }
+        #endregion
+    }
+}
