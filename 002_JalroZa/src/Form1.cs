@@ -770,7 +770,7 @@ namespace JalroZa
 
             xmldoc = new XmlDocument();
             xmldoc.Load("Program Files\\JalroZa\\CityData\\CityData.xml");
-            Bitmap mapImage = new Bitmap("Program Files\\JalroZa\\CityData\\CityMap.jpg");
+            Bitmap mapImage = new Bitmap(new System.IO.MemoryStream(System.IO.File.ReadAllBytes("Program Files\\JalroZa\\CityData\\CityMap.jpg")));
             mapbox.Image = mapImage;
             Thread.Sleep(500);
             XmlNode xmlmapnode = xmldoc.GetElementsByTagName("MapBorderCoordinates")[0];
