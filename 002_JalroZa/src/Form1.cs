@@ -704,7 +704,7 @@ namespace JalroZa
                 {
                     currentMouseX = System.Windows.Forms.Cursor.Position.X;
                     currentMouseY = System.Windows.Forms.Cursor.Position.Y;
-                    if (controlFlag == 0)
+                    if (controlFlag == 0 && e.Button == MouseButtons.Left)
                         mapbox.Location = new Point(mapbox.Location.X + (currentMouseX - mouseX), mapbox.Location.Y + (currentMouseY - mouseY));
                     controlFlag = 0;
                     mouseX = currentMouseX;

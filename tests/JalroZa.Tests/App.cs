@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
@@ -87,6 +89,50 @@ namespace JalroZa.Tests
             MethodInfo m = o.GetType().GetMethods(All).First(x => x.Name == name && x.GetParameters().Length == args.Length);
             try { return m.Invoke(o, args); }
             catch (TargetInvocationException e) { throw e.InnerException; }
+        }
+
+        /// <summary>
+        /// Runs action, answering each message box that opens meanwhile as a user would (the
+        /// button of the given answer, else its only button), and pumps ms more for boxes that
+        /// other threads open. Returns "caption: text" of each box.
+        /// </summary>
+        public static List<string> Answering(DialogResult answer, Action action, int ms = 300)
+        {
+            List<string> seen = new List<string>();
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm" && f.Visible).ToList())
+                {
+                    seen.Add(box.Text + ": " + Get<string>(box, "msgbox_text"));
+                    Button[] buttons = Get<Button[]>(box, "buttons").Where(b => b != null).ToArray();
+                    (buttons.FirstOrDefault(b => b.DialogResult == answer) ?? buttons[0]).PerformClick();
+                }
+            };
+            timer.Start();
+            try { action(); Pump(ms); }
+            finally { timer.Dispose(); }
+            return seen;
+        }
+
+        /// <summary>A drag on the map with the left button, as Explore and Zoom read it.</summary>
+        public static void Drag(Form1 form, Point from, Point to)
+        {
+            Mouse(form, "OnMouseMove", from, MouseButtons.None);
+            Pump(50);
+            Mouse(form, "OnMouseDown", from, MouseButtons.Left);
+            Mouse(form, "OnMouseMove", to, MouseButtons.Left);
+            Mouse(form, "OnMouseUp", to, MouseButtons.Left);
+            Call(Get<PictureBox>(form, "mapbox"), "OnClick", EventArgs.Empty);
+            Pump(100);
+        }
+
+        /// <summary>One mouse event on the map at a point of the window; the pointer is moved there.</summary>
+        public static void Mouse(Form1 form, string what, Point at, MouseButtons button)
+        {
+            PictureBox map = Get<PictureBox>(form, "mapbox");
+            Cursor.Position = form.PointToScreen(at);
+            Call(map, what, new MouseEventArgs(button, 1, at.X - map.Left, at.Y - map.Top, 0));
         }
 
         /// <summary>Clicks a control as the user would, through its Click handlers.</summary>
