@@ -925,7 +925,7 @@ namespace JalroZa
                     weatherbox.Image = weatherimages.weatherrain;
                     break;
                 case 5:
-                    weatherbox.Image = weatherimages.weathersun;
+                    weatherbox.Image = weatherimages.weathersnow;
                     break;
                 default:
                     weatherbox.Image = weatherimages.weatherUnknown;

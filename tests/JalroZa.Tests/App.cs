@@ -37,6 +37,9 @@ namespace JalroZa.Tests
                 File.WriteAllText(Path.Combine(Folder, "Program Files", "palm", "campustour.gps"), gpsWalk);
             Environment.CurrentDirectory = Folder;
             Form1 form = new Form1();
+            // At the screen's corner, as on the handheld: zoom-out reads the pointer's screen position.
+            form.StartPosition = FormStartPosition.Manual;
+            form.Location = Point.Empty;
             form.Show();
             Pump(300);
             if (!keepGps)

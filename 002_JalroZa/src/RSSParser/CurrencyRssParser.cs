@@ -31,6 +31,7 @@ namespace JalroZa.RSSParser
             try
             {
                 docRead.Load(xmlVeri);
+                xmlVeri.Close();
                 
                 XmlNode nodeRead = docRead.FirstChild;
                 nodeRead = nodeRead.NextSibling;
@@ -246,7 +247,7 @@ namespace JalroZa.RSSParser
                 if (isDataTaken == true)
                 {
                     string GBP_to_EUR_Temp;
-                    GBP_to_EUR_Temp = System.Convert.ToString(this.currency.EUR / (1 / this.currency.GBP));
+                    GBP_to_EUR_Temp = System.Convert.ToString(this.currency.EUR / this.currency.GBP);
                     return GBP_to_EUR_Temp.Substring(0, 5);
                 }
                 else return "N/A";
@@ -288,7 +289,7 @@ namespace JalroZa.RSSParser
                 if (isDataTaken == true)
                 {
                     string EUR_to_GBP_Temp;
-                    EUR_to_GBP_Temp = System.Convert.ToString(1 / (this.currency.EUR / (1 / this.currency.GBP)));
+                    EUR_to_GBP_Temp = System.Convert.ToString(1 / (this.currency.EUR / this.currency.GBP));
                     return EUR_to_GBP_Temp.Substring(0, 5);
                 }
                 else return "N/A";
