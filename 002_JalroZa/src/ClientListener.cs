@@ -21,7 +21,7 @@ namespace JalroZa
         {
             isListen = false;
             serverEndPoint = new IPEndPoint(IPAddress.Any, 3000);
-            listenerThread = new Thread(new ThreadStart(listenerFunction));
+            listenerThread = new Thread(new ThreadStart(listenerFunction)) { IsBackground = true };
             listenSock = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
         }
 

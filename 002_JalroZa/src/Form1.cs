@@ -751,8 +751,8 @@ namespace JalroZa
             tcplisten.MessageHandle += new MessageEventHandler(tcplisten_MessageHandle);
             isTCPreadmode = false;
             systemon = true;
-            listenthread = new Thread(new ThreadStart(listenFunction));
-            menuControlThread = new Thread(new ThreadStart(MenuPopupHandlerFunction));
+            listenthread = new Thread(new ThreadStart(listenFunction)) { IsBackground = true };
+            menuControlThread = new Thread(new ThreadStart(MenuPopupHandlerFunction)) { IsBackground = true };
             myGPSLocationX = 118001;
             myGPSLocationY = 143630;
             form2.passControlFrom = new Form2.PassControl(PassDataFrom);
@@ -793,6 +793,7 @@ namespace JalroZa
             gpsDataHandler.gpsHandler += new gpsEventHandler(gpsDataHandler_gpsHandler);
             TCPc = new System.Net.Sockets.TcpListener(3500);
             TCPc.Start();
+            listenthread.Start();
             menuControlThread.Start();
             weatherSetup();
             currencySetup();

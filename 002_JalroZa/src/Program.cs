@@ -40,7 +40,7 @@ namespace JalroZa
             //activating the overall function by setting activity flag true
             alive = true;
             //declares the thread in which gps data reading operation will occur
-            gpsDataHandlerThread = new System.Threading.Thread(new System.Threading.ThreadStart(gpsDataHandlerFunction));
+            gpsDataHandlerThread = new System.Threading.Thread(new System.Threading.ThreadStart(gpsDataHandlerFunction)) { IsBackground = true };
             //starts the thread
             gpsDataHandlerThread.Start();
         }

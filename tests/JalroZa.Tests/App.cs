@@ -36,6 +36,12 @@ namespace JalroZa.Tests
             if (gpsWalk != null)
                 File.WriteAllText(Path.Combine(Folder, "Program Files", "palm", "campustour.gps"), gpsWalk);
             Environment.CurrentDirectory = Folder;
+            return Open(keepGps);
+        }
+
+        /// <summary>Starts the program again in the current folder, as Main does.</summary>
+        public static Form1 Open(bool keepGps = false)
+        {
             Form1 form = new Form1();
             // At the screen's corner, as on the handheld: zoom-out reads the pointer's screen position.
             form.StartPosition = FormStartPosition.Manual;
@@ -48,13 +54,20 @@ namespace JalroZa.Tests
             return form;
         }
 
+        /// <summary>
+        /// Ends the form as Load Map's restart does, then frees port 3500 for the next test: a
+        /// connection wakes the port's thread, which sees the stop flag and ends. Messages that
+        /// reach port 3000 later no longer go to this form.
+        /// </summary>
         public static void Stop(Form1 form)
         {
-            Get<gpsData>(form, "gpsDataHandler").alive = false;
-            Get<TcpListener>(form, "TCPc").Stop();
-            Get<Form>(form, "form2").Dispose();
-            form.Dispose();
+            Call(form, "CloseSystem", new object[] { null });
+            new TcpClient("127.0.0.1", 3500).Close();
             Pump(300);
+            Get<TcpListener>(form, "TCPc").Stop();
+            Set(Get<ClientListener>(form, "tcplisten"), "MessageHandle", null);
+            Get<Form>(form, "form2").Dispose();
+            Pump(100);
         }
 
         public static void Pump(int ms)
