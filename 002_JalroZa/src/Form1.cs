@@ -339,7 +339,6 @@ namespace JalroZa
             this.messagePicture.Location = new System.Drawing.Point(215, 248);
             this.messagePicture.Size = new System.Drawing.Size(23, 23);
             this.messagePicture.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
-            this.messagePicture.Visible = false;
             this.messagePicture.Click += new System.EventHandler(this.messagePicture_Click);
 
             this.mapbox.Location = new System.Drawing.Point(-687, -623);

@@ -82,6 +82,8 @@ namespace JalroZa.Tests
 
             PictureBox icon = App.Get<PictureBox>(team.Form, "messagePicture");
             Assert.True(icon.Visible);
+            // Shown from the listener's thread, it still belongs to the window's, where clicks arrive.
+            Assert.False(icon.InvokeRequired);
             Assert.Equal(new[] { "Message from mehmet: Meet at the library\nDo you want to reply" },
                 App.Answering(DialogResult.Yes, () => App.Click(icon)));
             Assert.False(icon.Visible);
