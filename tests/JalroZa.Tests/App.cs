@@ -23,6 +23,9 @@ namespace JalroZa.Tests
 
         public static string Folder;
 
+        /// <summary>The stand-ins' folder of this checkout, with their data files and logs.</summary>
+        public static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs"));
+
         public static Form1 Start(string gpsWalk = null, bool keepGps = false)
         {
             Folder = Path.Combine(Path.GetTempPath(), "jalroza-test-" + Guid.NewGuid().ToString("N"));

@@ -14,11 +14,9 @@ namespace JalroZa.Tests
     /// </summary>
     public class FeedTests
     {
-        static readonly string Stubs = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs"));
-
         static string[] Data(string file, string key)
         {
-            return File.ReadAllLines(Path.Combine(Stubs, file)).First(l => l.StartsWith(key + " ")).Split(new[] { '=', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            return File.ReadAllLines(Path.Combine(App.Stubs, file)).First(l => l.StartsWith(key + " ")).Split(new[] { '=', ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
         }
 
         static Color IconColour(Form1 form)

@@ -94,7 +94,7 @@ namespace JalroZa.Tests
         [Fact]
         public void EmergencyReachesTheTeamServerWithThePosition()
         {
-            string log = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../../stubs/teamserver.log"));
+            string log = Path.Combine(App.Stubs, "teamserver.log");
             long before = new FileInfo(log).Length;
             Assert.Equal(new[] { "Emergency: Do you want to send emergency message to Police? " },
                 App.Answering(DialogResult.Yes, () => App.Click(App.Get<PictureBox>(team.Form, "pEmergency")), 1500));
