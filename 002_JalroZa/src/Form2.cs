@@ -1237,36 +1237,46 @@ namespace JalroZa
 					// With no resolver, the loader does not fetch external DTDs or entities named
 					// in the chosen file.
 					doc.XmlResolver = null;
-					doc.Load(filename + ".xml");
-					// This overwrites the installed city data before the image is opened. If
-					// "city.jpg" is absent, the FileStream below throws after the XML has already
-					// been replaced.
+					FileStream fileIn;
+					// Both chosen files are opened before the installed city data is overwritten,
+					// so a malformed XML or a missing image leaves it as it was.
+					try
+					{
+						doc.Load(filename + ".xml");
+						fileIn = new FileStream(filename + ".jpg", FileMode.Open, FileAccess.Read);
+					}
+					catch(Exception ex)
+					{
+						MessageBox.Show(ex.Message, "Error");
+						return;
+					}
 					doc.Save("Program Files\\JalroZa\\CityData\\CityData.xml");
 
-					FileStream fileIn = new FileStream(filename + ".jpg", FileMode.Open, FileAccess.Read);
-					FileStream fileOut = new FileStream("Program Files\\JalroZa\\CityData\\CityMap.jpg", FileMode.Create, FileAccess.Write);
-
-					BinaryReader br = new BinaryReader(fileIn);
-					BinaryWriter bw = new BinaryWriter(fileOut);
-	    
-					// Copies the image in 32 KB chunks instead of loading it whole.
-					byte[] bytes = new byte[32768];
-					// Seeded above zero so the loop runs at least once. It stops when Read returns
-					// 0 at end of file, and that final Write of zero bytes writes nothing.
-					int readBytes = 1;
-					while(readBytes > 0)
+					using(fileIn)
+					using(FileStream fileOut = new FileStream("Program Files\\JalroZa\\CityData\\CityMap.jpg", FileMode.Create, FileAccess.Write))
 					{
-						readBytes = br.Read(bytes, 0, bytes.Length);
-						bw.Write(bytes, 0, readBytes);
+						BinaryReader br = new BinaryReader(fileIn);
+						BinaryWriter bw = new BinaryWriter(fileOut);
+	    
+						// Copies the image in 32 KB chunks instead of loading it whole.
+						byte[] bytes = new byte[32768];
+						// Seeded above zero so the loop runs at least once. It stops when Read returns
+						// 0 at end of file, and that final Write of zero bytes writes nothing.
+						int readBytes = 1;
+						while(readBytes > 0)
+						{
+							readBytes = br.Read(bytes, 0, bytes.Length);
+							bw.Write(bytes, 0, readBytes);
+						}
+
+						// Closing the reader and writer also closes their streams and flushes the
+						// writer. The later Close calls on the streams have nothing left to do.
+						br.Close();
+						bw.Close();
+
+						fileIn.Close();
+						fileOut.Close();
 					}
-
-					// Closing the reader and writer also closes their streams and flushes the
-					// writer. The later Close calls on the streams have nothing left to do.
-					br.Close();
-					bw.Close();
-
-					fileIn.Close();
-					fileOut.Close();
 
 					// Closing is handed to the main screen through closeSystem. It is invoked with
 					// no null check, so that delegate must be set before the user reaches this

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -7,6 +8,27 @@ namespace JalroZa.Tests
 {
     public class LoadMapTests
     {
+        /// <summary>
+        /// Clicks Load and answers the file dialog as a user would: the file's name typed, then
+        /// Open; every message box is answered Yes. Returns the boxes seen.
+        /// </summary>
+        static List<string> Load(Form2 form2, string file)
+        {
+            OpenFileDialog dialog = App.Get<OpenFileDialog>(form2, "openFileDialog");
+            Timer picker = new Timer { Interval = 100 };
+            picker.Tick += (s, e) =>
+            {
+                if (App.Get<Form>(dialog, "form").Visible)
+                {
+                    App.Get<ComboBox>(dialog, "fileNameComboBox").Text = file;
+                    App.Get<Button>(dialog, "openSaveButton").PerformClick();
+                }
+            };
+            picker.Start();
+            try { return App.Answering(DialogResult.Yes, () => App.Click(App.Get<Button>(form2, "loadmapbutton"))); }
+            finally { picker.Dispose(); }
+        }
+
         [Fact]
         public void LoadMapReplacesTheCityDataEndsTheProgramAndTheRestartShowsTheNewMap()
         {
@@ -28,24 +50,22 @@ namespace JalroZa.Tests
                 form2.Show();
                 App.Get<MenuItem>(form2, "menuItem6").PerformClick();
                 Assert.True(App.Get<Panel>(form2, "loadmappanel").Visible);
-                // The file dialog is answered as a user would: the file's name typed, then Open.
-                OpenFileDialog dialog = App.Get<OpenFileDialog>(form2, "openFileDialog");
-                Timer picker = new Timer { Interval = 100 };
-                picker.Tick += (s, e) =>
-                {
-                    if (App.Get<Form>(dialog, "form").Visible)
-                    {
-                        App.Get<ComboBox>(dialog, "fileNameComboBox").Text = Path.Combine(city, "harbour.mc");
-                        App.Get<Button>(dialog, "openSaveButton").PerformClick();
-                    }
-                };
-                picker.Start();
-                var boxes = App.Answering(DialogResult.Yes, () => App.Click(App.Get<Button>(form2, "loadmapbutton")));
-                picker.Dispose();
+                string data = Path.Combine(App.Folder, "Program Files", "JalroZa", "CityData");
+
+                // A map without its image is refused, and the installed city data stays as it was.
+                string installed = File.ReadAllText(Path.Combine(data, "CityData.xml"));
+                File.WriteAllText(Path.Combine(city, "noimage.mc"), "");
+                File.Copy(Path.Combine(city, "harbour.xml"), Path.Combine(city, "noimage.xml"));
+                var refused = Load(form2, Path.Combine(city, "noimage.mc"));
+                Assert.Equal(2, refused.Count);
+                Assert.StartsWith("Error: ", refused[1]);
+                Assert.False(form.IsDisposed);
+                Assert.Equal(installed, File.ReadAllText(Path.Combine(data, "CityData.xml")));
+
+                var boxes = Load(form2, Path.Combine(city, "harbour.mc"));
                 Assert.Equal(2, boxes.Count);
                 Assert.StartsWith(": In order to changes take place", boxes[1]);
                 Assert.True(form.IsDisposed);
-                string data = Path.Combine(App.Folder, "Program Files", "JalroZa", "CityData");
                 Assert.Contains("Sea Museum", File.ReadAllText(Path.Combine(data, "CityData.xml")));
                 Assert.Equal(File.ReadAllBytes(Path.Combine(city, "harbour.jpg")), File.ReadAllBytes(Path.Combine(data, "CityMap.jpg")));
 
