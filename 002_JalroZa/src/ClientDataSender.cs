@@ -29,6 +29,7 @@ namespace JalroZa
             }
             catch (Exception)
             {
+                if (client != null) client.Close();
                 connected = false;
                 return connected;
             }
@@ -48,8 +49,8 @@ namespace JalroZa
             if (connect())
             {
                 byte[] data = Encoding.ASCII.GetBytes(message);
-                client.Send(data);
-                disconnect();
+                try { client.Send(data); }
+                finally { disconnect(); }
                 return true;
             }
             else return false;

@@ -65,6 +65,7 @@ namespace JalroZa
                 //break the code for a while
                 System.Threading.Thread.Sleep(200);
             }
+            sr.Close();
         }
         //function for reading the GPS file
         public void gpsRead()
