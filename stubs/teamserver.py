@@ -68,7 +68,7 @@ class Handler(socketserver.BaseRequestHandler):
                 positions[uid] = (int(x), int(y))
                 block = "p|" + "|".join("%d,%d,%d" % (i, p[0], p[1]) for i, p in sorted(positions.items()))
                 for other in set(address.values()):
-                    send(other, block[:255])
+                    send(other, block)
             elif kind == "m":
                 uid = user_at(host)
                 to, _, text = body.partition(";")

@@ -27,6 +27,12 @@ namespace JalroZa
 
         ~ClientListener()
         {
+            stopListen();
+        }
+
+        // Closing the socket wakes the thread from Accept, and the thread ends.
+        public void stopListen()
+        {
             if (isListen)
             {
                 isListen = false;
@@ -61,16 +67,21 @@ namespace JalroZa
             string data = null;
             while (isListen)
             {
-                Socket clientSock = listenSock.Accept();
-                data = null;
+                Socket clientSock;
+                try { clientSock = listenSock.Accept(); }
+                catch (Exception) { if (isListen) throw; break; }
+                // A connection carries one message, which ends when the sender closes it.
+                data = "";
                 int byteRec;
-                while ((byteRec = clientSock.Receive(bytes)) != 0)
+                try
                 {
-                    data = Encoding.ASCII.GetString(bytes, 0, byteRec);
-                    char a = Convert.ToChar(bytes[0]);
-                    OnMessage(data.Substring(1, data.Length - 1), a);
+                    while ((byteRec = clientSock.Receive(bytes)) != 0)
+                        data += Encoding.ASCII.GetString(bytes, 0, byteRec);
                 }
-                clientSock.Close();
+                catch (SocketException) { data = ""; }
+                finally { clientSock.Close(); }
+                if (data.Length > 0)
+                    OnMessage(data.Substring(1, data.Length - 1), data[0]);
                 Thread.Sleep(0);
             }
         }

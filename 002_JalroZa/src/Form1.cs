@@ -146,6 +146,15 @@ namespace JalroZa
 
         protected override void Dispose(bool disposing)
         {
+            // Whether the window is closed or closeSystem runs, the worker threads end and
+            // ports 3000 and 3500 are freed.
+            if (disposing && TCPc != null)
+            {
+                systemon = false;
+                gpsDataHandler.alive = false;
+                tcplisten.stopListen();
+                TCPc.Stop();
+            }
             base.Dispose(disposing);
         }
 
@@ -858,7 +867,7 @@ namespace JalroZa
                     {
                         menuVisibleTime = 0;
                         isMenuOpened = false;
-                        closePopupMenus();
+                        BeginInvoke(new MethodInvoker(closePopupMenus));
                     }
                 }
                 Thread.Sleep(1000);
@@ -874,24 +883,31 @@ namespace JalroZa
             int i;
             while (systemon)
             {
-                TcpClient client = TCPc.AcceptTcpClient();
+                TcpClient client;
+                try { client = TCPc.AcceptTcpClient(); }
+                catch (Exception) { if (systemon) throw; break; }
                 data = null;
                 NetworkStream stream = client.GetStream();
 
-                while ((i = stream.Read(bytes, 0, bytes.Length)) != 0)
+                try
                 {
-                    data = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
-                    prefix = data.ToCharArray();
-                    String[] words = data.Split(tokenslash);
-                    if (prefix[0] == 'p' && words.Length > 1 && words[0].Length > 1 && words[1].Length > 0)
-                        pStar.Location = new Point((Convert.ToInt32(words[0].Substring(1, words[0].Length - 2)) + mapbox.Location.X), (Convert.ToInt32(words[1].Substring(0, words[1].Length - 1)) + mapbox.Location.Y));
-                    else if (prefix[0] == 'm')
+                    while ((i = stream.Read(bytes, 0, bytes.Length)) != 0)
                     {
-                        gTextMessage = data.Substring(1);
-                        messagePicture.Visible = true;
-                    }
+                        data = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
+                        prefix = data.ToCharArray();
+                        String[] words = data.Split(tokenslash);
+                        if (prefix[0] == 'p' && words.Length > 1 && words[0].Length > 1 && words[1].Length > 0)
+                            pStar.Location = new Point((Convert.ToInt32(words[0].Substring(1, words[0].Length - 2)) + mapbox.Location.X), (Convert.ToInt32(words[1].Substring(0, words[1].Length - 1)) + mapbox.Location.Y));
+                        else if (prefix[0] == 'm')
+                        {
+                            gTextMessage = data.Substring(1);
+                            messagePicture.Visible = true;
+                        }
 
+                    }
                 }
+                catch (System.IO.IOException) { }
+                finally { client.Close(); }
                 Thread.Sleep(0);
             }
         }
@@ -1173,7 +1189,7 @@ namespace JalroZa
             if (MessageBox.Show(messageStack[messageNumber].messageText + "\nDo you want to reply", "Message from " + messageStack[messageNumber].messageOwner, MessageBoxButtons.YesNo, MessageBoxIcon.Information,
                         MessageBoxDefaultButton.Button2) == DialogResult.Yes)
             {
-                form2.setMessageUsername(messageComeFrom);
+                form2.setMessageUsername(messageStack[messageNumber].messageOwner);
                 form2.ShowMessagePanel();
                 form2.Show();
             }

@@ -57,20 +57,29 @@ namespace JalroZa.Tests
             return form;
         }
 
-        /// <summary>
-        /// Ends the form as Load Map's restart does, then frees port 3500 for the next test: a
-        /// connection wakes the port's thread, which sees the stop flag and ends. Messages that
-        /// reach port 3000 later no longer go to this form.
-        /// </summary>
+        /// <summary>Ends the form as Load Map's restart does; the form frees ports 3000 and 3500 itself.</summary>
         public static void Stop(Form1 form)
         {
             Call(form, "CloseSystem", new object[] { null });
-            new TcpClient("127.0.0.1", 3500).Close();
             Pump(300);
-            Get<TcpListener>(form, "TCPc").Stop();
-            Set(Get<ClientListener>(form, "tcplisten"), "MessageHandle", null);
             Get<Form>(form, "form2").Dispose();
             Pump(100);
+        }
+
+        /// <summary>
+        /// One message on a connection of its own to a port of the program, as its senders send
+        /// one; with reset, the sender resets the connection instead of closing it.
+        /// </summary>
+        public static void Send(int port, string text, bool reset = false)
+        {
+            using (Socket s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                s.Connect("127.0.0.1", port);
+                s.Send(System.Text.Encoding.ASCII.GetBytes(text));
+                // With no linger, closing resets the connection.
+                if (reset) s.LingerState = new LingerOption(true, 0);
+            }
+            Pump(500);
         }
 
         public static void Pump(int ms)
@@ -96,11 +105,6 @@ namespace JalroZa.Tests
         public static T Get<T>(object o, string name)
         {
             return (T)Field(o.GetType(), name).GetValue(o);
-        }
-
-        public static void Set(object o, string name, object value)
-        {
-            Field(o.GetType(), name).SetValue(o, value);
         }
 
         public static object Call(object o, string name, params object[] args)

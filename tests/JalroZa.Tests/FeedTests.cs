@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using JalroZa.RSSParser;
 using Xunit;
@@ -37,6 +39,14 @@ namespace JalroZa.Tests
                 Assert.Equal("Today   : " + today[1] + " " + today[2] + " ( " + today[4] + "/" + today[5] + "° )", App.Get<Label>(form, "todaytext").Text);
                 Assert.Equal("Tomorrow: " + tomorrow[1] + " " + tomorrow[2] + " ( " + tomorrow[4] + "/" + tomorrow[5] + "° )", App.Get<Label>(form, "tomorrowtext").Text);
                 Assert.NotEqual(Color.FromArgb(255, 255, 255), IconColour(form));
+
+                // Left open, the popup is closed after five seconds, on the window's thread.
+                Panel popup = App.Get<Panel>(form, "weatherpopup");
+                bool? onWindowThread = null;
+                popup.VisibleChanged += (s, e) => onWindowThread = !popup.InvokeRequired;
+                App.Pump(7000);
+                Assert.False(popup.Visible);
+                Assert.True(onWindowThread);
             }
             finally { App.Stop(form); }
         }

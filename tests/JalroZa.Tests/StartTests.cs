@@ -1,5 +1,7 @@
 using System.Drawing;
 using System.Linq;
+using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using Xunit;
@@ -32,6 +34,24 @@ namespace JalroZa.Tests
                 Assert.Equal(new Point(120 + 2 * (gps.Longitude - 118001), 150 + 2 * (143630 - gps.Latitude)), App.Get<PictureBox>(form, "pStar").Location);
             }
             finally { App.Stop(form); }
+        }
+
+        [Fact]
+        public void ClosingTheWindowEndsItsThreadsAndFreesPorts3000And3500()
+        {
+            Form1 form = App.Start();
+            ClientListener team = App.Get<ClientListener>(form, "tcplisten");
+            // As the log-in does.
+            Assert.True(team.startListen());
+            form.Close();
+            App.Pump(1500);
+            Assert.True(form.IsDisposed);
+            Assert.False(App.Get<Thread>(form, "menuControlThread").IsAlive);
+            Assert.False(App.Get<Thread>(form, "listenthread").IsAlive);
+            Assert.False(App.Get<Thread>(team, "listenerThread").IsAlive);
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 3000));
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", 3500));
+            App.Get<Form>(form, "form2").Dispose();
         }
     }
 }

@@ -1,8 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Net.Sockets;
-using System.Text;
 using System.Windows.Forms;
 using Xunit;
 
@@ -57,9 +55,9 @@ namespace JalroZa.Tests
         [Fact]
         public void TeammatesMoveAsTheirPositionsArrive()
         {
-            using (TcpClient c = new TcpClient("127.0.0.1", 3000))
-                c.GetStream().Write(Encoding.ASCII.GetBytes("p|1,118010,143640|3,117990,143615"), 0, 33);
-            App.Pump(500);
+            // A connection reset by its sender is dropped, and the listener goes on.
+            App.Send(3000, "p|1,117700,143500", reset: true);
+            App.Send(3000, "p|1,118010,143640|3,117990,143615");
             // ayse (1) and zeynep (3) are users 1 and 2: on Cafe Central and Star Cinema.
             Assert.Equal(new Point(138, 130), App.Get<PictureBox[]>(team.Form, "userspicture")[1].Location);
             Assert.Equal(new Point(98, 180), App.Get<PictureBox[]>(team.Form, "userspicture")[2].Location);
@@ -89,6 +87,21 @@ namespace JalroZa.Tests
             Assert.False(icon.Visible);
             Assert.True(team.Form2.Visible && App.Get<Panel>(team.Form2, "messagePanel").Visible);
             Assert.Equal("mehmet", App.Get<TextBox>(team.Form2, "userBox").Text);
+        }
+
+        [Fact]
+        public void QueuedMessagesOfAnyLengthShowNewestFirstAndEachReplyGoesToItsSender()
+        {
+            string plan = "Bring the maps. " + new string('x', 300);
+            App.Send(3000, "m1;Lunch at noon");
+            App.Send(3000, "m3;" + plan);
+            PictureBox icon = App.Get<PictureBox>(team.Form, "messagePicture");
+            Assert.Equal(new[] { "Message from zeynep: " + plan + "\nDo you want to reply" },
+                App.Answering(DialogResult.No, () => App.Click(icon)));
+            Assert.Equal(new[] { "Message from ayse: Lunch at noon\nDo you want to reply" },
+                App.Answering(DialogResult.Yes, () => App.Click(icon)));
+            Assert.False(icon.Visible);
+            Assert.Equal("ayse", App.Get<TextBox>(team.Form2, "userBox").Text);
         }
 
         [Fact]
