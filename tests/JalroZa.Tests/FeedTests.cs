@@ -139,6 +139,12 @@ namespace JalroZa.Tests
             Assert.Equal("0.702", rates.YTL_to_EUR);
             Assert.Equal("1.668", rates.GBP_to_YTL);
             Assert.Equal("0.599", rates.YTL_to_GBP);
+
+            // The feed's numbers have a dot whatever the culture; the rates are shown in its own.
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try { Assert.Equal("0,921", new CurrencyRssParser(file).USD_to_EUR); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 }

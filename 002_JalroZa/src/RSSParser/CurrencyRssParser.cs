@@ -31,7 +31,6 @@ namespace JalroZa.RSSParser
             try
             {
                 docRead.Load(xmlVeri);
-                xmlVeri.Close();
                 
                 XmlNode nodeRead = docRead.FirstChild;
                 nodeRead = nodeRead.NextSibling;
@@ -77,7 +76,7 @@ namespace JalroZa.RSSParser
                     j_temp++;
                     i_temp++;
                 }
-                currency.EUR = Double.Parse(s_real_temp);
+                currency.EUR = Double.Parse(s_real_temp, System.Globalization.CultureInfo.InvariantCulture);
 
                 
                 nodeRead = nodeRead.NextSibling;
@@ -108,7 +107,7 @@ namespace JalroZa.RSSParser
                     i_temp++;
                 }
 
-                currency.GBP = Double.Parse(s_real_temp);
+                currency.GBP = Double.Parse(s_real_temp, System.Globalization.CultureInfo.InvariantCulture);
 
                 currency.YTL = 1.208825 / currency.EUR;
 
@@ -118,6 +117,10 @@ namespace JalroZa.RSSParser
             {
                 Console.WriteLine(excep.Message);
                 return false;
+            }
+            finally
+            {
+                xmlVeri.Close();
             }
         }
         #endregion

@@ -94,10 +94,10 @@ namespace JalroZa.RSSParser
                 return 5;
             else if (code>=19 && code<=28)//this part returns image index for "cloud"
                 return 3;
-            else if (code>=29 && code<=34)//this part returns image index for "sun on windows with cloud"
-                return 1;
             else if (code==44 || code==30 || code==34)//this part returns image index for "only sun behind the windows"
                 return 2;
+            else if (code>=29 && code<=34)//this part returns image index for "sun on windows with cloud"
+                return 1;
             else //error source or unknown location
                 return -1;
 
