@@ -440,8 +440,7 @@ namespace JalroZa
 
         static void Main()
         {
-            Form mainForm = new Form1();
-            Application.Run(mainForm);
+            Application.Run(new Form1());
         }
       
         private void pPolice_Click(object sender, EventArgs e)
@@ -591,10 +590,10 @@ namespace JalroZa
                     {
                         mcx = System.Windows.Forms.Cursor.Position.X;
                         mcy = System.Windows.Forms.Cursor.Position.Y;
-                        int width = (int)((float)mapbox.Width * 0.9);
-                        int height = (int)((float)mapbox.Height * 0.9);
-                        int mbx2 = (int)(0.9 * (float)(mapbox.Location.X + (120 - mcx)));
-                        int mby2 = (int)(0.9 * (float)(mapbox.Location.Y + (150 - mcy)));
+                        int width = (int)(mapbox.Width * 0.9);
+                        int height = (int)(mapbox.Height * 0.9);
+                        int mbx2 = (int)(0.9 * (mapbox.Location.X + (120 - mcx)));
+                        int mby2 = (int)(0.9 * (mapbox.Location.Y + (150 - mcy)));
                         if (mbx2 + width > 240 && mbx2 < 0 && mby2 + height > 292 && mby2 < 0)
                         {
                             mapbox.Width = width;
@@ -789,8 +788,6 @@ namespace JalroZa
 
             mapObjectLocationCalculater(mapLeftUpPointX, mapLeftUpPointY, mapRightDownPointX, mapRightDownPointY, myGPSLocationX, myGPSLocationY, mapbox.Location.X, mapbox.Location.Y, mapbox.Location.X + mapbox.Width, mapbox.Location.Y + mapbox.Height);
             pStar.Location = new Point(objectLocationX, objectLocationY);
-            int mbx = 120 - pStar.Location.X;
-            int mby = 150 - pStar.Location.Y;
 
 
             mapbox.Location = new Point(-680, -620);
@@ -878,8 +875,7 @@ namespace JalroZa
             Byte[] bytes = new Byte[256];
             string data = null;
             char[] prefix;
-            char[] tokenslash = new char[1];
-            tokenslash[0] = ':';
+            char[] tokenslash = { ':' };
             int i;
             while (systemon)
             {
@@ -913,7 +909,7 @@ namespace JalroZa
         }
         private void weatherSetup()
         {
-            WeatherRssParser dene = new WeatherRssParser("http://xml.weather.yahoo.com/forecastrss?p=TUXX0002&u=c");
+            WeatherRssParser dene = new WeatherRssParser("http://xml.dene.yahoo.com/forecastrss?p=TUXX0002&u=c");
             currenttext.Text = "Current : " + dene.currentCondition + " ( " + dene.currentTemperature + "°)";
             todaytext.Text = "Today   : " + dene.todayCondition + " ( " + dene.todayTemperature + "° )";
             tomorrowtext.Text = "Tomorrow: " + dene.tomorrowCondition + " ( " + dene.tomorrowTemperature + "° )";
@@ -921,11 +917,8 @@ namespace JalroZa
         }
         private void showWeatherIcon(int weathercode)
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(weatherimages));
             weatherbox.Visible = true;
-            int x = 187;
-            int y = 273;
-            weatherbox.Location = new System.Drawing.Point(x, y);
+            weatherbox.Location = new System.Drawing.Point(187, 273);
             switch (weathercode)
             {
                 case 1:
@@ -1235,13 +1228,8 @@ namespace JalroZa
         {
             if (mes.Length > 1 && mes.Substring(0, 1) == "t")
             {
-                char[] layer1, layer2;
-                char[] seperator1 = new char[1];
-                seperator1[0] = '|';
-                layer1 = seperator1;
-                char[] seperator2 = new char[1];
-                seperator2[0] = ',';
-                layer2 = seperator2;
+                char[] layer1 = { '|' };
+                char[] layer2 = { ',' };
                 string[] parcala, parcala2;
                 parcala = mes.Substring(2).Split(layer1);
                 int count = Math.Min(parcala.Length, userspicture.Length);
@@ -1266,10 +1254,7 @@ namespace JalroZa
         }
         public void getMessage(string mes)
         {
-            char[] layer1;
-            char[] seperator1 = new char[1];
-            seperator1[0] = ';';
-            layer1 = seperator1;
+            char[] layer1 = { ';' };
             string[] messagesplit;
             messagesplit = mes.Split(layer1);
             int senderId;
@@ -1285,15 +1270,9 @@ namespace JalroZa
         }
         public void getPosition(string mes)
         {
-            char[] layer1, layer2;
-            char[] seperator1 = new char[1];
-            seperator1[0] = '|';
-            layer1 = seperator1;
-            char[] seperator2 = new char[1];
-            seperator2[0] = ',';
-            layer2 = seperator2;
-            string[] parcala, parcala2;
-            parcala = mes.Split(layer1);
+            char[] layer1 = { '|' };
+            char[] layer2 = { ',' };
+            string[] parcala2;
             string[] temp;
             temp = mes.Substring(1).Split(layer1);
             foreach (String tempString in temp)
@@ -1720,9 +1699,9 @@ namespace JalroZa
                             {
                                 ratioX = (float)(240.0 / differenceX);
                                 ratioY = (float)(270.0 / differenceY);
-                                last = (float)(mapbox.Width * ratioX);
+                                last = mapbox.Width * ratioX;
                                 int width = (int)last;
-                                last = (float)(mapbox.Height * ratioY);
+                                last = mapbox.Height * ratioY;
                                 int height = (int)last;
                                 mapbox.Width = width;
                                 mapbox.Height = height;
@@ -1733,11 +1712,11 @@ namespace JalroZa
                         }
                         else
                         {
-                            int width = (int)((float)mapbox.Width * 1.1);
-                            int height = (int)((float)mapbox.Height * 1.1);
+                            int width = (int)(mapbox.Width * 1.1);
+                            int height = (int)(mapbox.Height * 1.1);
 
-                            int mbx2 = (int)(1.1 * (float)(mapbox.Location.X + (120 - g_mouseX_Start)));
-                            int mby2 = (int)(1.1 * (float)(mapbox.Location.Y + (150 - g_mouseY_Start)));
+                            int mbx2 = (int)(1.1 * (mapbox.Location.X + (120 - g_mouseX_Start)));
+                            int mby2 = (int)(1.1 * (mapbox.Location.Y + (150 - g_mouseY_Start)));
 
                             if (mbx2 + width > 240 && mbx2 < 0 && mby2 + height > 292 && mby2 < 0)
                             {
@@ -1780,11 +1759,11 @@ namespace JalroZa
                         }
                         else
                         {
-                            int width = (int)((float)mapbox.Width * 1.1);
-                            int height = (int)((float)mapbox.Height * 1.1);
+                            int width = (int)(mapbox.Width * 1.1);
+                            int height = (int)(mapbox.Height * 1.1);
 
-                            int mbx2 = (int)(1.1 * (float)(mapbox.Location.X + (120 - g_mouseX_Start)));
-                            int mby2 = (int)(1.1 * (float)(mapbox.Location.Y + (150 - g_mouseY_Start)));
+                            int mbx2 = (int)(1.1 * (mapbox.Location.X + (120 - g_mouseX_Start)));
+                            int mby2 = (int)(1.1 * (mapbox.Location.Y + (150 - g_mouseY_Start)));
 
                             if (mbx2 + width > 240 && mbx2 < 0 && mby2 + height > 292 && mby2 < 0)
                             {
@@ -1814,9 +1793,9 @@ namespace JalroZa
                             {
                                 ratioX = (float)(240.0 / differenceX);
                                 ratioY = (float)(270.0 / differenceY);
-                                last = (float)(mapbox.Width * ratioX);
+                                last = mapbox.Width * ratioX;
                                 int width = (int)last;
-                                last = (float)(mapbox.Height * ratioY);
+                                last = mapbox.Height * ratioY;
                                 int height = (int)last;
                                 mapbox.Width = width;
                                 mapbox.Height = height;
@@ -1827,11 +1806,11 @@ namespace JalroZa
                         }
                         else
                         {
-                            int width = (int)((float)mapbox.Width * 1.1);
-                            int height = (int)((float)mapbox.Height * 1.1);
+                            int width = (int)(mapbox.Width * 1.1);
+                            int height = (int)(mapbox.Height * 1.1);
 
-                            int mbx2 = (int)(1.1 * (float)(mapbox.Location.X + (120 - g_mouseX_Start)));
-                            int mby2 = (int)(1.1 * (float)(mapbox.Location.Y + (150 - g_mouseY_Start)));
+                            int mbx2 = (int)(1.1 * (mapbox.Location.X + (120 - g_mouseX_Start)));
+                            int mby2 = (int)(1.1 * (mapbox.Location.Y + (150 - g_mouseY_Start)));
 
                             if (mbx2 + width > 240 && mbx2 < 0 && mby2 + height > 292 && mby2 < 0)
                             {
@@ -1860,9 +1839,9 @@ namespace JalroZa
                             {
                                 ratioX = (float)(240.0 / differenceX);
                                 ratioY = (float)(270.0 / differenceY);
-                                last = ((float)mapbox.Width * ratioX);
+                                last = mapbox.Width * ratioX;
                                 int width = (int)last;
-                                last = (float)(mapbox.Height * ratioY);
+                                last = mapbox.Height * ratioY;
                                 int height = (int)last;
                                 mapbox.Width = width;
                                 mapbox.Height = height;
@@ -1873,11 +1852,11 @@ namespace JalroZa
                         }
                         else
                         {
-                            int width = (int)((float)mapbox.Width * 1.1);
-                            int height = (int)((float)mapbox.Height * 1.1);
+                            int width = (int)(mapbox.Width * 1.1);
+                            int height = (int)(mapbox.Height * 1.1);
 
-                            int mbx2 = (int)(1.1 * (float)(mapbox.Location.X + (120 - g_mouseX_Start)));
-                            int mby2 = (int)(1.1 * (float)(mapbox.Location.Y + (150 - g_mouseY_Start)));
+                            int mbx2 = (int)(1.1 * (mapbox.Location.X + (120 - g_mouseX_Start)));
+                            int mby2 = (int)(1.1 * (mapbox.Location.Y + (150 - g_mouseY_Start)));
 
                             if (mbx2 + width > 240 && mbx2 < 0 && mby2 + height > 292 && mby2 < 0)
                             {

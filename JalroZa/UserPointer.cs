@@ -24,7 +24,6 @@ namespace JalroZa
         /// </summary>
         private void drawimg()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(UserPointer));
             user_img = new PictureBox();
             user_img.Image = global::EvvaNia.Properties.Resources.others_img;
             this.user_img.Location = this.user_pos;

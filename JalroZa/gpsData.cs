@@ -74,7 +74,6 @@ namespace JalroZa
             // values as they are. A matching line with fewer than six fields throws.
             char[] delim = { ',' };
             string satData;
-            int dataCount = 0;
             //read the file line by line
             while ((satData = sr.ReadLine()) != null)
             {
@@ -102,10 +101,7 @@ namespace JalroZa
                     break;  //exit the loop
 
                 }
-                dataCount++;
             }
-
-            return;
         }
     }
 }

@@ -55,7 +55,7 @@ namespace JalroZa.RSSParser
                 string s_real_temp;
                 s_real_temp = "";
                 c_temp = currency.s_temp.ToCharArray();
-                int i_temp = 0, j_temp;
+                int i_temp = 0;
                 while (true)
                 {
                     if(c_temp[i_temp] == '(')
@@ -65,7 +65,6 @@ namespace JalroZa.RSSParser
                     i_temp++;
                 }
                 i_temp++;
-                j_temp = 0;
                 while (true)
                 {
                     if (c_temp[i_temp] == ')')
@@ -73,7 +72,6 @@ namespace JalroZa.RSSParser
                         break;
                     }
                     s_real_temp = s_real_temp + c_temp[i_temp];
-                    j_temp++;
                     i_temp++;
                 }
                 currency.EUR = Double.Parse(s_real_temp, System.Globalization.CultureInfo.InvariantCulture);
@@ -95,7 +93,6 @@ namespace JalroZa.RSSParser
                     i_temp++;
                 }
                 i_temp++;
-                j_temp = 0;
                 while (true)
                 {
                     if (c_temp[i_temp] == ')')
@@ -103,7 +100,6 @@ namespace JalroZa.RSSParser
                         break;
                     }
                     s_real_temp = s_real_temp + c_temp[i_temp];
-                    j_temp++;
                     i_temp++;
                 }
 
@@ -137,9 +133,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string YTL_to_USD_Temp;
-                    YTL_to_USD_Temp = System.Convert.ToString(1 / this.currency.YTL);
-                    return YTL_to_USD_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1 / this.currency.YTL).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -151,9 +145,7 @@ namespace JalroZa.RSSParser
             {
                 if(isDataTaken == true)
                 {
-                    string YTL_to_GBP_Temp;
-                    YTL_to_GBP_Temp = System.Convert.ToString((1 / this.currency.YTL) * this.currency.GBP);
-                    return YTL_to_GBP_Temp.Substring(0, 5);
+                    return System.Convert.ToString((1 / this.currency.YTL) * this.currency.GBP).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -165,9 +157,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string YTL_to_EUR_Temp;
-                    YTL_to_EUR_Temp = System.Convert.ToString((1 / this.currency.YTL) * this.currency.EUR);
-                    return YTL_to_EUR_Temp.Substring(0, 5);
+                    return System.Convert.ToString((1 / this.currency.YTL) * this.currency.EUR).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -179,9 +169,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string USD_to_YTL_Temp;
-                    USD_to_YTL_Temp = System.Convert.ToString(this.currency.YTL);
-                    return USD_to_YTL_Temp.Substring(0, 5);
+                    return System.Convert.ToString(this.currency.YTL).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -193,9 +181,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string USD_to_GBP_Temp;
-                    USD_to_GBP_Temp = System.Convert.ToString(this.currency.GBP);
-                    return USD_to_GBP_Temp.Substring(0, 5);
+                    return System.Convert.ToString(this.currency.GBP).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -207,9 +193,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string USD_to_EUR_Temp;
-                    USD_to_EUR_Temp = System.Convert.ToString(this.currency.EUR);
-                    return USD_to_EUR_Temp.Substring(0, 5);
+                    return System.Convert.ToString(this.currency.EUR).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -221,9 +205,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string GBP_to_YTL_Temp;
-                    GBP_to_YTL_Temp = System.Convert.ToString(1/((1/this.currency.YTL) * this.currency.GBP));
-                    return GBP_to_YTL_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1/((1/this.currency.YTL) * this.currency.GBP)).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -235,9 +217,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string GBP_to_USD_Temp;
-                    GBP_to_USD_Temp = System.Convert.ToString(1 / this.currency.GBP);
-                    return GBP_to_USD_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1 / this.currency.GBP).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -249,9 +229,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string GBP_to_EUR_Temp;
-                    GBP_to_EUR_Temp = System.Convert.ToString(this.currency.EUR / this.currency.GBP);
-                    return GBP_to_EUR_Temp.Substring(0, 5);
+                    return System.Convert.ToString(this.currency.EUR / this.currency.GBP).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -263,9 +241,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string EUR_to_YTL_Temp;
-                    EUR_to_YTL_Temp = System.Convert.ToString(1 / ((1 / this.currency.YTL) * this.currency.EUR));
-                    return EUR_to_YTL_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1 / ((1 / this.currency.YTL) * this.currency.EUR)).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -277,9 +253,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string EUR_to_USD_Temp;
-                    EUR_to_USD_Temp = System.Convert.ToString(1 / this.currency.EUR);
-                    return EUR_to_USD_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1 / this.currency.EUR).Substring(0, 5);
                 }
                 else return "N/A";
             }
@@ -291,9 +265,7 @@ namespace JalroZa.RSSParser
             {
                 if (isDataTaken == true)
                 {
-                    string EUR_to_GBP_Temp;
-                    EUR_to_GBP_Temp = System.Convert.ToString(1 / (this.currency.EUR / this.currency.GBP));
-                    return EUR_to_GBP_Temp.Substring(0, 5);
+                    return System.Convert.ToString(1 / (this.currency.EUR / this.currency.GBP)).Substring(0, 5);
                 }
                 else return "N/A";
             }
