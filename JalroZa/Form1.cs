@@ -136,8 +136,8 @@ namespace JalroZa
         private int g_mouseY_Start_pixel_bazinda;
         private int g_mouseX_End_pixel_bazinda;
         private int g_mouseY_End_pixel_bazinda;
-        private int TT=0;
-        private bool isTTActive = false;
+        private int searchedBuilding=0;
+        private bool isSearchedBuildingMarked = false;
 
         public Form1()
         {
@@ -773,7 +773,7 @@ namespace JalroZa
             form2.passNearest = new Form2.PassControl(PassNearest);
             form2.passFlagInfo = new Form2.PassControl(PassFlagInfo);
             form2.closeSystem = new Form2.PassControl(CloseSystem);
-            isTTActive = false;
+            isSearchedBuildingMarked = false;
 
             xmldoc = new XmlDocument();
             xmldoc.Load("Program Files\\JalroZa\\CityData\\CityData.xml");
@@ -875,7 +875,7 @@ namespace JalroZa
             Byte[] bytes = new Byte[256];
             string data = null;
             char[] prefix;
-            char[] tokenslash = { ':' };
+            char[] separator = { ':' };
             int i;
             while (systemon)
             {
@@ -891,7 +891,7 @@ namespace JalroZa
                     {
                         data = System.Text.Encoding.ASCII.GetString(bytes, 0, i);
                         prefix = data.ToCharArray();
-                        String[] words = data.Split(tokenslash);
+                        String[] words = data.Split(separator);
                         if (prefix[0] == 'p' && words.Length > 1 && words[0].Length > 1 && words[1].Length > 0)
                             pStar.Location = new Point((Convert.ToInt32(words[0].Substring(1, words[0].Length - 2)) + mapbox.Location.X), (Convert.ToInt32(words[1].Substring(0, words[1].Length - 1)) + mapbox.Location.Y));
                         else if (prefix[0] == 'm')
@@ -909,11 +909,11 @@ namespace JalroZa
         }
         private void weatherSetup()
         {
-            WeatherRssParser dene = new WeatherRssParser("http://xml.dene.yahoo.com/forecastrss?p=TUXX0002&u=c");
-            currenttext.Text = "Current : " + dene.currentCondition + " ( " + dene.currentTemperature + "°)";
-            todaytext.Text = "Today   : " + dene.todayCondition + " ( " + dene.todayTemperature + "° )";
-            tomorrowtext.Text = "Tomorrow: " + dene.tomorrowCondition + " ( " + dene.tomorrowTemperature + "° )";
-            showWeatherIcon(dene.currentImgCode);
+            WeatherRssParser weather = new WeatherRssParser("http://xml.weather.yahoo.com/forecastrss?p=TUXX0002&u=c");
+            currenttext.Text = "Current : " + weather.currentCondition + " ( " + weather.currentTemperature + "°)";
+            todaytext.Text = "Today   : " + weather.todayCondition + " ( " + weather.todayTemperature + "° )";
+            tomorrowtext.Text = "Tomorrow: " + weather.tomorrowCondition + " ( " + weather.tomorrowTemperature + "° )";
+            showWeatherIcon(weather.currentImgCode);
         }
         private void showWeatherIcon(int weathercode)
         {
@@ -1055,31 +1055,31 @@ namespace JalroZa
         }
         private void currencySetup()
         {
-            CurrencyRssParser dene = new CurrencyRssParser("http://currencysource.com/RSS/USD.xml");
+            CurrencyRssParser currency = new CurrencyRssParser("http://currencysource.com/RSS/USD.xml");
             if (currencyFromString == "Dollar" && currencyToString == "YTL")
-                currencyText.Text = "1 USD = " + dene.USD_to_YTL + " YTL";
+                currencyText.Text = "1 USD = " + currency.USD_to_YTL + " YTL";
             if (currencyFromString == "Dollar" && currencyToString == "Euro")
-                currencyText.Text = "1 USD = " + dene.USD_to_EUR + " EUR";
+                currencyText.Text = "1 USD = " + currency.USD_to_EUR + " EUR";
             if (currencyFromString == "Dollar" && currencyToString == "Pound")
-                currencyText.Text = "1 USD = " + dene.USD_to_GBP + " GBP";
+                currencyText.Text = "1 USD = " + currency.USD_to_GBP + " GBP";
             if (currencyFromString == "Euro" && currencyToString == "Dollar")
-                currencyText.Text = "1 EUR = " + dene.EUR_to_USD + " USD";
+                currencyText.Text = "1 EUR = " + currency.EUR_to_USD + " USD";
             if (currencyFromString == "Euro" && currencyToString == "Pound")
-                currencyText.Text = "1 EUR = " + dene.EUR_to_GBP + " GBP";
+                currencyText.Text = "1 EUR = " + currency.EUR_to_GBP + " GBP";
             if (currencyFromString == "Euro" && currencyToString == "YTL")
-                currencyText.Text = "1 EUR = " + dene.EUR_to_YTL + " YTL";
+                currencyText.Text = "1 EUR = " + currency.EUR_to_YTL + " YTL";
             if (currencyFromString == "Pound" && currencyToString == "Dollar")
-                currencyText.Text = "1 GBP = " + dene.GBP_to_USD + " USD";
+                currencyText.Text = "1 GBP = " + currency.GBP_to_USD + " USD";
             if (currencyFromString == "Pound" && currencyToString == "Euro")
-                currencyText.Text = "1 GBP = " + dene.GBP_to_EUR + " EUR";
+                currencyText.Text = "1 GBP = " + currency.GBP_to_EUR + " EUR";
             if (currencyFromString == "Pound" && currencyToString == "YTL")
-                currencyText.Text = "1 GBP = " + dene.GBP_to_YTL + " YTL";
+                currencyText.Text = "1 GBP = " + currency.GBP_to_YTL + " YTL";
             if (currencyFromString == "YTL" && currencyToString == "Dollar")
-                currencyText.Text = "1 YTL = " + dene.YTL_to_USD + " USD";
+                currencyText.Text = "1 YTL = " + currency.YTL_to_USD + " USD";
             if (currencyFromString == "YTL" && currencyToString == "Euro")
-                currencyText.Text = "1 YTL = " + dene.YTL_to_EUR + " EUR";
+                currencyText.Text = "1 YTL = " + currency.YTL_to_EUR + " EUR";
             if (currencyFromString == "YTL" && currencyToString == "Pound")
-                currencyText.Text = "1 YTL = " + dene.YTL_to_GBP + " GBP";
+                currencyText.Text = "1 YTL = " + currency.YTL_to_GBP + " GBP";
 
         }
         private void bExplore_Click(object sender, EventArgs e)
@@ -1351,8 +1351,8 @@ namespace JalroZa
                 buildingpic[i].SizeMode = PictureBoxSizeMode.StretchImage;
                 buildingpic[i].Size = new System.Drawing.Size(15, 15);
                 currNode = currNode.FirstChild;
-                XmlAttributeCollection cttt = currNode.Attributes;
-                string typeCode = cttt.GetNamedItem("value").InnerText;
+                XmlAttributeCollection attributes = currNode.Attributes;
+                string typeCode = attributes.GetNamedItem("value").InnerText;
                 if (typeCode == "Museum")
                 {
                     buildingpic[i].Image = global::EvvaNia.Properties.Resources.museum;
@@ -1450,12 +1450,12 @@ namespace JalroZa
                 }
                 buildingtypename[i] = typeCode;
                 currNode = currNode.NextSibling;
-                cttt = currNode.Attributes;
-                buildingname[i] = cttt.GetNamedItem("value").InnerText;
+                attributes = currNode.Attributes;
+                buildingname[i] = attributes.GetNamedItem("value").InnerText;
                 currNode = currNode.NextSibling;
-                cttt = currNode.Attributes;
-                buildingLat[i] = Convert.ToInt32(cttt.GetNamedItem("latitude").InnerText);
-                buildingLon[i] = Convert.ToInt32(cttt.GetNamedItem("longitude").InnerText);
+                attributes = currNode.Attributes;
+                buildingLat[i] = Convert.ToInt32(attributes.GetNamedItem("latitude").InnerText);
+                buildingLon[i] = Convert.ToInt32(attributes.GetNamedItem("longitude").InnerText);
                 mapObjectLocationCalculater(mapLeftUpPointX, mapLeftUpPointY, mapRightDownPointX, mapRightDownPointY, buildingLat[i], buildingLon[i], mapbox.Location.X, mapbox.Location.Y, mapbox.Location.X + mapbox.Width, mapbox.Location.Y + mapbox.Height);
                 buildingpic[i].Location = new Point(objectLocationX, objectLocationY);
                 currNode = currNode.NextSibling;
@@ -1468,7 +1468,7 @@ namespace JalroZa
         }
         private void buildings_clicked(object sender, EventArgs e)
         {
-            if (!isTTActive)
+            if (!isSearchedBuildingMarked)
             {
                 int i = buildingpic.Length;
                 for (int index = 0; index < i; index++)
@@ -1486,7 +1486,7 @@ namespace JalroZa
             }
             else
             {
-                if (buildingpic[TT].Location != ((PictureBox)sender).Location)
+                if (buildingpic[searchedBuilding].Location != ((PictureBox)sender).Location)
                 {
                     int i = buildingpic.Length;
                     for (int index = 0; index < i; index++)
@@ -1504,11 +1504,11 @@ namespace JalroZa
                 }
                 else
                 {
-                    if (buildingpic[TT].Location == ((PictureBox)sender).Location)
+                    if (buildingpic[searchedBuilding].Location == ((PictureBox)sender).Location)
                         restoreMapIcon();
-                    BuildingNameBox.Text = "Name : " + buildingname[TT];
-                    BuildingInfoBox.Text = buildinginfo[TT];
-                    BuildingTypeNameBox.Text = buildingtypename[TT];
+                    BuildingNameBox.Text = "Name : " + buildingname[searchedBuilding];
+                    BuildingInfoBox.Text = buildinginfo[searchedBuilding];
+                    BuildingTypeNameBox.Text = buildingtypename[searchedBuilding];
                     BuildingPopUp.BringToFront();
                     BuildingPopUp.Visible = true;
                 }
@@ -1516,47 +1516,47 @@ namespace JalroZa
         }
         private void restoreMapIcon()
         {
-            if (TT > -1)
+            if (searchedBuilding > -1)
             {
-                int i2 = buildingType[TT];
+                int i2 = buildingType[searchedBuilding];
                 if (i2 == 0)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.museum;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.museum;
                 else if (i2 == 1)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.bank;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.bank;
                 else if (i2 == 2)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.busstop;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.busstop;
                 else if (i2 == 3)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.cinema;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.cinema;
                 else if (i2 == 4)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.gasstation;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.gasstation;
                 else if (i2 == 5)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.library;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.library;
                 else if (i2 == 6)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.postoffice;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.postoffice;
                 else if (i2 == 7)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.restaurant;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.restaurant;
                 else if (i2 == 8)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.theatre;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.theatre;
                 else if (i2 == 9)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.airport;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.airport;
                 else if (i2 == 10)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.social;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.social;
                 else if (i2 == 11)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.sport;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.sport;
                 else if (i2 == 12)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.academic;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.academic;
                 else if (i2 == 13)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.home;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.home;
                 else if (i2 == 14)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.home;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.home;
                 else if (i2 == 15)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.market;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.market;
                 else if (i2 == 16)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.education;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.education;
                 else if (i2 == 17)
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.hospital;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.hospital;
                 else
-                    buildingpic[TT].Image = global::EvvaNia.Properties.Resources.airport;
+                    buildingpic[searchedBuilding].Image = global::EvvaNia.Properties.Resources.airport;
             }
         }
 
@@ -2113,16 +2113,16 @@ namespace JalroZa
         private void identifyAndGetCenterBuilding(string text)
         {
             int stop = searchBuilding(text);
-            TT = stop;
+            searchedBuilding = stop;
             if (stop > -1)
             {
-                isTTActive = true;
+                isSearchedBuildingMarked = true;
                 centerBuilding(stop);
                 buildingpic[stop].Image = global::EvvaNia.Properties.Resources.star;
             }
             else
             {
-                isTTActive = false;
+                isSearchedBuildingMarked = false;
                 MessageBox.Show("Building is not identified", "Search Info:");
             }
         }
